@@ -27,7 +27,7 @@ public class CharityPrefab : MonoBehaviour {
 		var TimeGap = thisCharity.events[0].end_date - MainMenuRef.CurrentTime;
 		
 		MainMenuRef.CharityIcon.sprite = CharityImage.sprite;
-		MainMenuRef.CharityInfo.text = string.Format("Ends in:\n{0}\n\nMode: {1}\nMap: {2}\n\nEntry Fee:\n{3} Diamonds", string.Format("{0} days, {1} hours, {2} minutes", TimeGap.Days, TimeGap.Hours, TimeGap.Minutes), thisCharity.events[0].title, GetStageName(thisCharity.events[0].stage), thisCharity.events[0].entry_fee_diamonds);
+		MainMenuRef.CharityInfo.text = string.Format("Ends in:\n{0}\n\nMode: {1}\nMap: {2}\n\nEntry Fee:\n{3} Diamonds", string.Format("{0} days, {1} hours, {2} minutes", TimeGap.Days, TimeGap.Hours, TimeGap.Minutes), thisCharity.events[0].title, MainMenuRef.GetStageName(thisCharity.events[0].stage), thisCharity.events[0].entry_fee_diamonds);
 		MainMenuRef.StageNum = thisCharity.events[0].stage;
 		
 		// Every row is hidden first so that rows from a previously selected charity with more

@@ -81,7 +81,6 @@ public class CircuitScript : MonoBehaviour {
             str3 = UserStats.Instance.GetValue<string>("RankingEasyCircuitStage" + (StageIndex + 1));
 
 
-        // GetBestTotalTime already prefixes "Best: ", so this line shows "Best Time: Best: ...".
         StatsText.text = "Stats\nHard: " + str1 + "\nMedium: " + str2 + "\nEasy: " + str3 + "\nBest Time: " + GetBestTotalTime();
     }
 
@@ -91,9 +90,9 @@ public class CircuitScript : MonoBehaviour {
     string GetBestTotalTime()
     {
         if (UserStats.Instance.HasKey("BestTotalTimeCircuit" + (StageIndex + 1))) 
-            return "Best: " + UserStats.Instance.GetValue<string>("BestTotalTimeCircuit" + (StageIndex + 1));
+            return UserStats.Instance.GetValue<string>("BestTotalTimeCircuit" + (StageIndex + 1));
 
-        return "Best: --:--:--";
+        return "--:--:--";
     }
 
     public void MoveStage(bool bRight)

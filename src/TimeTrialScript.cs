@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Time trial picker; the menu reads its StageIndex.
+/// </summary>
+public class TimeTrialScript : MonoBehaviour
+{
+    public int StageIndex;
+}
