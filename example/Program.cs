@@ -147,6 +147,8 @@ public static class Program
         menu.PlayerGold = Label("PlayerGold", canvas, "0");
         menu.PlayerDiamonds = Label("PlayerDiamonds", canvas, "0");
         menu.PlayerIcon = Ui("PlayerIcon", canvas).AddComponent<Image>();
+        menu.AccountPlayerName = Label("AccountPlayerName", canvas, "");
+        menu.AccountPlayerStats = Label("AccountPlayerStats", canvas, "");
         menu.PossibleIcons = new[] { "icondefault", "iconflame", "iconstar", "iconskull", "iconcrown", "iconkart" }
             .Select((n, i) => Art(n, new Color(i / 5f, .5f, 1 - i / 5f))).ToList();
         menu.PossibleAchievements = new[] { "FirstWin", "GoldRush", "Champion" }.Select(n => Art(n, new Color(1, .8f, 0))).ToList();

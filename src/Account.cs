@@ -29,17 +29,20 @@ public class Account : MonoBehaviour
         return Send("charities", null, (success, response) => {
             List<Charity> charities = null;
             DateTime time = DateTime.MinValue;
-            try
+            if (success)
             {
-                JObject answer = JObject.Parse(response);
-                time = answer["time"].ToObject<DateTime>();
-                charities = answer["charities"].ToObject<List<Charity>>();
+                try
+                {
+                    JObject answer = JObject.Parse(response);
+                    time = answer["time"].ToObject<DateTime>();
+                    charities = answer["charities"].ToObject<List<Charity>>();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError("Charities: " + e.Message);
+                }
             }
-            catch (Exception e)
-            {
-                Debug.LogError("Charities: " + e.Message);
-            }
-            callback(time, success ? charities : null);
+            callback(time, charities);
         });
     }
 

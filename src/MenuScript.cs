@@ -141,6 +141,14 @@ public class MenuScript : MonoBehaviour {
 
     public void SetHeadAndBody()
     {
+        // put the saved head and body meshes on the menu character
+        if (mhc == null)
+        {
+            mhc = GetComponent<MinionHeroesController>();
+        }
+
+        menuCharacter.transform.FindChild("MicroMale").GetComponent<SkinnedMeshRenderer>().sharedMesh = mhc.BodyList[UserStats.Instance.GetValue<int>("BodyType", false)];
+        menuCharacter.transform.FindChild("Root/Spine/Spine1/Spine2/Neck/Head/Head").GetComponent<MeshFilter>().sharedMesh = mhc.HeadList[UserStats.Instance.GetValue<int>("HeadType", false)];
     }
 
     /// <summary>

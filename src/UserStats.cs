@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
@@ -12,8 +11,7 @@ public class UserStats
     public Dictionary<string, object> stats = new Dictionary<string, object>();
     public Dictionary<string, object> account = new Dictionary<string, object>();
 
-    [JsonIgnore]
-    public string folder;
+    string folder;
 
     static UserStats instance;
 

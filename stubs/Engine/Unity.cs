@@ -75,10 +75,8 @@ namespace UnityEngine
 
         internal static bool Call(object target, string method, params object[] args)
         {
-            var m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
-                args.Select(a => a == null ? typeof(object) : a.GetType()).ToArray(), null)
-                ?? target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+            var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
             if (m == null) return false;
             Guard(() => m.Invoke(target, args));
             return true;
@@ -103,14 +101,17 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0f) { Engine.Destroy(obj, t); }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Copy(original, parent, Vector3.zero); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return Copy(original, parent, Vector3.zero, Quaternion.identity);
+        }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return Copy(original, null, position);
+            return Copy(original, null, position, rotation);
         }
 
-        static T Copy<T>(T original, Transform parent, Vector3 position) where T : Object
+        static T Copy<T>(T original, Transform parent, Vector3 position, Quaternion rotation) where T : Object
         {
             var root = original as GameObject ?? ((Component)(object)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -121,6 +122,7 @@ namespace UnityEngine
                 copy = root.Clone(parent, map);
                 copy.name = root.name + "(Clone)";
                 copy.transform.position = position;
+                copy.transform.rotation = rotation;
                 // References inside the copy point at the copy's own parts.
                 foreach (var c in map.Values.OfType<Component>())
                     for (var t = c.GetType(); t != typeof(Component); t = t.BaseType)
@@ -203,7 +205,6 @@ namespace UnityEngine
             map[this] = go;
             map[transform] = go.transform;
             go.transform.localScale = transform.localScale;
-            go.transform.rotation = transform.rotation;
             if (transform is RectTransform) ((RectTransform)go.transform).rect = ((RectTransform)transform).rect;
             go.transform.SetParent(parent);
             foreach (var c in components.Skip(1))

@@ -47,7 +47,12 @@ public class MenuTests : GameTest
         Stats.SetValue("Effect", 1);
         Stats.SetValue("Icon", "gone");
         Stats.SetValue("Username", "Rex", true);
+        Stats.SetValue("HeadType", 2);
+        Stats.SetValue("BodyType", 1);
         Menu();
+        var character = Find("MenuCharacter").transform;
+        Assert.Equal("Body1", character.FindChild("MicroMale").GetComponent<SkinnedMeshRenderer>().sharedMesh.name);
+        Assert.Equal("Head2", character.FindChild("Root/Spine/Spine1/Spine2/Neck/Head/Head").GetComponent<MeshFilter>().sharedMesh.name);
         Assert.Equal("70", TextOf("PlayerGold"));
         Assert.Equal("Rex", TextOf("PlayerName"));
         Assert.True(Active("Kart3"));
