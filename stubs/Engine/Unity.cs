@@ -181,11 +181,17 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component, new()
         {
             var c = new T();
-            c.gameObject = this;
-            components.Add(c);
-            if (c is MonoBehaviour) Engine.Sleeping.Add((MonoBehaviour)(object)c);
+            Attach(c);
             Engine.Wake();
             return c;
+        }
+
+        // A new component waits in Sleeping for its Awake.
+        void Attach(Component c)
+        {
+            c.gameObject = this;
+            components.Add(c);
+            if (c is MonoBehaviour) Engine.Sleeping.Add((MonoBehaviour)c);
         }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
@@ -210,9 +216,7 @@ namespace UnityEngine
             foreach (var c in components.Skip(1))
             {
                 var copy = c.Copy();
-                copy.gameObject = go;
-                go.components.Add(copy);
-                if (copy is MonoBehaviour) Engine.Sleeping.Add((MonoBehaviour)copy);
+                go.Attach(copy);
                 map[c] = copy;
             }
             foreach (Transform child in transform) child.gameObject.Clone(go.transform, map);
@@ -227,7 +231,6 @@ namespace UnityEngine
             foreach (var c in components) c.Kill();
             transform.SetParent(null);
             Engine.Objects.Remove(this);
-            Engine.Sleeping.RemoveAll(c => c.gameObject == null);
         }
     }
 
@@ -244,6 +247,7 @@ namespace UnityEngine
         internal override void Kill()
         {
             base.Kill();
+            Engine.Sleeping.Remove(this as MonoBehaviour);
             if (!gameObject.destroyed) gameObject.components.Remove(this);
         }
     }
