@@ -856,6 +856,9 @@ public class Censor{
 			text = text.Replace ("$", "s");
 		}
 		
+		// Entries written with spaces or symbols are matched against the text before the stripping.
+		string unstripped = text.ToLower ();
+		
 		// One hit is enough to return true, but the loop still checks every remaining entry. Empty
 		// text returns false. Null text throws at the first Contains call.
 		foreach (string word in CensoredWords) {
@@ -866,9 +869,9 @@ public class Censor{
 					text = text.Replace (letter.ToString (), string.Empty);
 				}
 			}
-			// Only the text is lowercased; each entry is compared exactly as written. Because this
-			// is a substring test, a harmless word that contains an entry also returns true.
-			if (text.ToLower ().Contains (word)) {
+			// Both the text and each entry are lowercased. Because this is a substring test, a
+			// harmless word that contains an entry also returns true.
+			if (text.ToLower ().Contains (word.ToLower ()) || unstripped.Contains (word.ToLower ())) {
 				containsWord = true;
 			}
 			

@@ -26,6 +26,7 @@ public class FireBallScript : MonoBehaviour
                 other.transform.parent.SendMessage("FireBallHit");
                 Instantiate(HitParticle, transform.position, transform.rotation);
                 Destroy(this.gameObject);
+                return;
             }
         }
 

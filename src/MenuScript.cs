@@ -506,6 +506,12 @@ public class MenuScript : MonoBehaviour {
 
                     // get the charity component
                     CharityPrefab cp_ = temp.GetComponent<CharityPrefab>();
+                    // A reused row's previous icon is released before the new one takes its place.
+                    if (cp_.thisCharity != null)
+                    {
+                        Destroy(cp_.thisCharity.iconSprite.texture);
+                        Destroy(cp_.thisCharity.iconSprite);
+                    }
                     // Remembers the first charity's row so the panel opens with it selected.
                     if(cp == null)
                     {

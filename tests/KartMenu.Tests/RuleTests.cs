@@ -75,6 +75,7 @@ public class RuleTests : GameTest
     [InlineData("$hit", true)]
     [InlineData("f.u c-k", true)]
     [InlineData("d4mn", true)]
+    [InlineData("just GTFO", true)]
     [InlineData("nice race 99", false)]
     [InlineData("", false)]
     public void CensorFindsListedWordsThroughSwapsAndInsertions(string text, bool profane)
