@@ -395,7 +395,6 @@ public class MenuScript : MonoBehaviour {
 	/// </summary>
 	public void MinionSelected(int index, Texture2D tex, string username, string id, int headType , int bodyType){
 		
-		string OldId = UserStats.Instance.GetValue<string> ("MinionID", false);
 		UserStats.Instance.SetValue ("MinionID", index, false);
 		UserStats.Instance.SetValue ("HeadType", headType, false);
 		UserStats.Instance.SetValue ("BodyType", bodyType, false);
@@ -428,7 +427,6 @@ public class MenuScript : MonoBehaviour {
     // ie: a minion character, hero character
     public void MinionSelected(Minion minion, Texture2D tex)
     {
-        string OldId = UserStats.Instance.GetValue<string>("MinionID", false);
         print("Minion's index is: " + minion.index);
         UserStats.Instance.SetValue("MinionID", int.Parse(minion.index), false);
         UserStats.Instance.SetValue("HeadType", int.Parse(minion.head_type), false);
@@ -498,7 +496,7 @@ public class MenuScript : MonoBehaviour {
                         temp = CharityListingContent.GetChild(workingIndex);
                     } else {
                         // instantiate a new prefab and parent it below the parent transform
-                        temp = Instantiate(CharityPrefab, CharityListingContent) as Transform;
+                        temp = Instantiate(CharityPrefab, CharityListingContent);
                     }
 
                     // set active whatever we got
