@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The player's saved values, kept through ES2 under "userStats". The flag picks the signed-in
+/// The player's saved values, kept through ES2 under "userStats". inAccount picks the signed-in
 /// account's entries (Username, UserID), which are kept apart from the uploaded stats.
 /// </summary>
 public class UserStats
@@ -29,31 +29,31 @@ public class UserStats
         }
     }
 
-    Dictionary<string, object> Entries(bool flag)
+    Dictionary<string, object> Entries(bool inAccount)
     {
-        return flag ? account : stats;
+        return inAccount ? account : stats;
     }
 
     // A missing key reads as the type's default; a value reads back as the type asked.
-    public T GetValue<T>(string key, bool flag = false)
+    public T GetValue<T>(string key, bool inAccount = false)
     {
         object value;
-        if (!Entries(flag).TryGetValue(key, out value) || value == null)
+        if (!Entries(inAccount).TryGetValue(key, out value) || value == null)
             return default(T);
         if (value is T)
             return (T)value;
         return JToken.FromObject(value).ToObject<T>();
     }
 
-    public void SetValue<T>(string key, T value, bool flag = false)
+    public void SetValue<T>(string key, T value, bool inAccount = false)
     {
-        Entries(flag)[key] = value;
+        Entries(inAccount)[key] = value;
         ES2.Save(this, "userStats");
     }
 
-    public bool HasKey(string key, bool flag = false)
+    public bool HasKey(string key, bool inAccount = false)
     {
-        return Entries(flag).ContainsKey(key);
+        return Entries(inAccount).ContainsKey(key);
     }
 
     public List<string> GetStringList(string key)
